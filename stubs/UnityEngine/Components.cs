@@ -152,6 +152,8 @@ namespace UnityEngine
         static Resolution next;
         static bool nextFullScreen;
 
+        static Screen() => Reset();
+
         public static int width { get; private set; }
         public static int height { get; private set; }
         public static Resolution[] resolutions => (Resolution[])modes.Clone();
