@@ -53,7 +53,6 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         public Color color = Color.white;
 
         public Material() { }
@@ -62,11 +61,10 @@ namespace UnityEngine
         {
             name = source.name;
             color = source.color;
-            colors = new Dictionary<string, Color>(source.colors);
         }
 
-        public void SetColor(string name, Color value) => colors[name] = value;
-        public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : default;
+        /// <summary>No shader reads it: nothing is drawn.</summary>
+        public void SetColor(string name, Color value) { }
     }
 
     public class Projector : Behaviour

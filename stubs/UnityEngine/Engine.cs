@@ -94,8 +94,8 @@ namespace UnityEngine
         static void Call(string message)
         {
             // Start comes before a behaviour's first Update or LateUpdate, even when it was enabled this frame.
-            for (var pending = Behaviours().Where(b => !b.started && Runs(b)).ToList(); pending.Count > 0;
-                 pending = Behaviours().Where(b => !b.started && Runs(b)).ToList())
+            List<MonoBehaviour> pending;
+            while ((pending = Behaviours().Where(b => !b.started && Runs(b)).ToList()).Count > 0)
                 foreach (MonoBehaviour b in pending.Where(b => !b.started && Runs(b)))
                 {
                     b.started = true;
@@ -201,7 +201,6 @@ namespace UnityEngine
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
             }
-            else obj.destroyed = true;
         }
 
         internal static T Clone<T>(T original, Vector3? position, Quaternion rotation) where T : Object
@@ -303,34 +302,31 @@ namespace UnityEngine
 
         static void RunCoroutines()
         {
+            // Deactivation and Destroy have already stopped what belongs to those objects.
             foreach (Coroutine co in coroutines.ToList())
-            {
-                if (co.done || !co.owner.Alive || !co.owner.gameObject.activeInHierarchy) co.done = true;
-                else if (Time.frameCount > co.frame && (co.waitFor != null ? co.waitFor.done : Time.time >= co.until)) Resume(co);
-            }
+                if (!co.done && Time.frameCount > co.frame && (co.waitFor != null ? co.waitFor.done : Time.time >= co.until)) Resume(co);
             coroutines.RemoveAll(c => c.done);
 
             foreach (var call in invokes.Where(i => i.time <= Time.time).ToList())
             {
                 invokes.Remove(call);
-                if (call.owner.Alive && call.owner.gameObject.activeInHierarchy) Send(call.owner, call.method);
+                Send(call.owner, call.method);
             }
         }
 
         internal static void Invoke(MonoBehaviour owner, string method, float time) => invokes.Add((owner, method, Time.time + time));
 
-        internal static SceneData Load(string name, int buildIndex, LoadSceneMode mode)
+        internal static void Load(string name, int buildIndex, LoadSceneMode mode)
         {
             int index = name == null ? buildIndex : buildList.Where(e => e.Value.name == name).Select(e => e.Key).DefaultIfEmpty(-1).First();
             if (!buildList.ContainsKey(index))
             {
                 Debug.LogError($"Scene '{name ?? buildIndex.ToString()}' couldn't be loaded because it has not been added to the build settings.");
-                return null;
+                return;
             }
             var scene = new SceneData { name = buildList[index].name, buildIndex = index };
             scenes.Add(scene);
             pendingLoads.Add((scene, mode));
-            return scene;
         }
 
         static void Build(SceneData scene, LoadSceneMode mode)

@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(Engine.SceneData data) { this.data = data; }
 
         public string name => data?.name;
-        public int buildIndex => data?.buildIndex ?? -1;
         public bool isLoaded => data != null && data.loaded;
 
         public static bool operator ==(Scene a, Scene b) => a.data == b.data;
