@@ -71,7 +71,7 @@ namespace UnityEngine
 
         internal static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
-        internal static IEnumerable<Collider> Colliders() =>
+        internal static List<Collider> Colliders() =>
             Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Collider>().ToList();
 
         /// <summary>Hits the nearest solid box on the mask's layers, leaving out any box that holds the origin.</summary>
@@ -107,10 +107,10 @@ namespace UnityEngine
         /// <summary>Sends OnTriggerEnter and OnTriggerExit to both objects as a trigger starts or stops overlapping another collider.</summary>
         internal static void Triggers()
         {
-            Collider[] all = Colliders().ToArray();
+            List<Collider> all = Colliders();
             var now = new HashSet<(Collider, Collider)>();
-            for (int i = 0; i < all.Length; i++)
-                for (int j = i + 1; j < all.Length; j++)
+            for (int i = 0; i < all.Count; i++)
+                for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
                     if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && a.Overlaps(b))
