@@ -142,10 +142,13 @@ namespace UnityEngine
         static IEnumerable<GameObject> Lit(GameObject root) =>
             new[] { root }.Concat(root.transform.children.Where(c => c.gameObject.active).ToList().SelectMany(c => Lit(c.gameObject)));
 
-        /// <summary>Awake and OnEnable for what has not had them, unless the object is still being built or is a prefab.</summary>
+        /// <summary>A prefab, or an object of the scene being built: it gets no messages yet.</summary>
+        static bool Dormant(GameObject go) => go.prefab || go.scene != null && go.scene == building;
+
+        /// <summary>Awake and OnEnable for what has not had them, unless the object is dormant.</summary>
         internal static void Wake(GameObject go)
         {
-            if (go.prefab || go.scene != null && go.scene == building || !go.activeInHierarchy || go.destroyed) return;
+            if (Dormant(go) || !go.activeInHierarchy || go.destroyed) return;
             foreach (Component c in go.components.ToList().Where(c => !c.awoken))
             {
                 c.awoken = true;
@@ -162,7 +165,7 @@ namespace UnityEngine
                 Wake(go);
                 return;
             }
-            if (go.prefab || go.scene != null && go.scene == building) return;
+            if (Dormant(go)) return;
             foreach (GameObject o in Lit(go))
                 foreach (Component c in o.components.ToList())
                 {
