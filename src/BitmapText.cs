@@ -18,6 +18,7 @@ public class BitmapText : MonoBehaviour
     float staggerDuration;
     int staggerCount;
     bool staggering;
+    Texture2D texture;
 
     public void Start()
     {
@@ -29,7 +30,9 @@ public class BitmapText : MonoBehaviour
         // texture.
         if (s.Length == 0) return;
         var rawImg = GetComponent<RawImage>();
-        rawImg.texture = CreateTex(s);
+        // Each call builds a new texture, so the one that the previous call built is released.
+        Destroy(texture);
+        rawImg.texture = texture = CreateTex(s);
         rawImg.SetNativeSize();
     }
 
@@ -43,7 +46,7 @@ public class BitmapText : MonoBehaviour
 
     /// <summary>
     /// Rebuilds the whole texture once per revealed character, so a string of n characters creates
-    /// n textures.
+    /// n textures, each releasing the one before.
     /// </summary>
     IEnumerator StaggerSetText()
     {
@@ -135,9 +138,8 @@ public class BitmapText : MonoBehaviour
                     string line = string.Empty;
                     for (int i = 0; i < words.Length; i++)
                     {
-                        // A single word longer than wrapLength still fills its own over-long line,
-                        // and if it comes first an empty line is added ahead of it.
-                        if (line.Length + words[i].Length > wrapLength)
+                        // A single word longer than wrapLength still fills its own over-long line.
+                        if (line != string.Empty && line.Length + words[i].Length > wrapLength)
                         {
                             validLines.Add(line);
                             line = string.Empty;

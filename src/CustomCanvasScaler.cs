@@ -16,7 +16,8 @@ public class CustomCanvasScaler : MonoBehaviour
 
         scaler.scaleFactor = this.scaleFactor;
 
-        // Needs at least two entries in Screen.resolutions.
-        print(Screen.resolutions[Screen.resolutions.Length - 2]);
+        // Prints the second-highest resolution, where there are at least two.
+        if (Screen.resolutions.Length > 1)
+            print(Screen.resolutions[Screen.resolutions.Length - 2]);
     }
 }

@@ -27,4 +27,9 @@ public class FootstepFade : MonoBehaviour {
 		if (timeNow / fadeTime > 1)
 			Destroy (gameObject);
 	}
+
+	// The per-instance copy goes with its footprint.
+	void OnDestroy () {
+		Destroy (mat);
+	}
 }

@@ -19,7 +19,8 @@ public class RestartGame : MonoBehaviour
     void Awake()
     {
         // Each scene opens by fading the overlay from its current colour to transparent over three
-        // seconds.
+        // seconds. A fade cut short by a scene load never clears the flag, so each scene clears it.
+        transitioning = false;
         StartCoroutine(FadeOut(3f));
     }
 
@@ -41,8 +42,7 @@ public class RestartGame : MonoBehaviour
 
     IEnumerator Fade(float inDuration, float outDuration, System.Action callback)
     {
-        // Static, so a restart key press is ignored while any fade runs, even across a scene
-        // reload.
+        // Static, so a restart key press is ignored while any fade runs.
         transitioning = true;
 
         yield return StartCoroutine(FadeIn(inDuration));

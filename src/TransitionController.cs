@@ -16,6 +16,7 @@ public class TransitionController : MonoBehaviour
     private RawImage fade;
     [SerializeField]
     private int nextScene = -1;
+    private bool advancing;
 
     private void Awake()
     {
@@ -31,12 +32,12 @@ public class TransitionController : MonoBehaviour
     private void Update()
     {
         // A value of -1 marks a scene that has no key-driven advance.
-        if (this.nextScene != -1)
+        if (this.nextScene != -1 && !advancing)
         {
             if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.E))
             {
-                // Holding several keys, or pressing again during a fade, starts another fade and
-                // another scene load.
+                // The first press fades out and loads the scene; later presses are ignored.
+                advancing = true;
                 StartFadeIn(1, () => SceneManager.LoadScene(nextScene));
             }
         }

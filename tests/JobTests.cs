@@ -157,6 +157,7 @@ public class JobTests
         Run(1.5f, KeyCode.W);
         int prints = Object.FindObjectsOfType<FootstepFade>().Length;
         Assert.True(prints > 0);
+        Material print = Find<FootstepFade>().GetComponent<Projector>().material;
         Assert.StartsWith("snow step", sound.clip.name);
         Until(() => Player.position.z > 5, 2, KeyCode.W);
         prints = Object.FindObjectsOfType<FootstepFade>().Length;
@@ -165,6 +166,7 @@ public class JobTests
         Assert.Equal(prints, Object.FindObjectsOfType<FootstepFade>().Length);
         Run(5.5f);
         Assert.Empty(Object.FindObjectsOfType<FootstepFade>());
+        Assert.True(print == null);
 
         Engine.Reset();
         Play(1);
@@ -227,15 +229,18 @@ public class JobTests
     public void Job12_FinalSceneFadesInAndReturnBringsBackTheTitle()
     {
         Scenes.Register();
-        UnityEngine.SceneManagement.SceneManager.LoadScene(3);
-        Run(3.1f);
-        Assert.Equal(0, GameObject.Find("Fade").GetComponent<RawImage>().color.a);
-        Assert.Equal(0, GameObject.Find("Fader").GetComponent<CanvasRenderer>().GetAlpha(), 2);
-        Engine.Step(KeyCode.Return);
-        Run(1.5f);
-        Assert.True(Active("Initialisation"));
-        Run(2);
-        Assert.True(Showing("Title"));
+        for (int visit = 0; visit < 2; visit++)
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene(3);
+            Run(3.1f);
+            Assert.Equal(0, GameObject.Find("Fade").GetComponent<RawImage>().color.a);
+            Assert.Equal(0, GameObject.Find("Fader").GetComponent<CanvasRenderer>().GetAlpha(), 2);
+            Engine.Step(KeyCode.Return);
+            Run(1.5f);
+            Assert.True(Active("Initialisation"));
+            Run(2);
+            Assert.True(Showing("Title"));
+        }
     }
 
     [Fact]

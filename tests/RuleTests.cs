@@ -81,8 +81,8 @@ public class RuleTests
     {
         BitmapText text = Text(4);
         text.SetText("abcdefg hi");
-        Assert.Equal((16, 6), (text.GetComponent<RawImage>().texture.width, text.GetComponent<RawImage>().texture.height));
-        Assert.Equal(('\0', 'a', 'h'), (Glyph(text, 0, 0), Glyph(text, 0, 1), Glyph(text, 0, 2)));
+        Assert.Equal((16, 4), (text.GetComponent<RawImage>().texture.width, text.GetComponent<RawImage>().texture.height));
+        Assert.Equal(('a', 'h'), (Glyph(text, 0, 0), Glyph(text, 0, 1)));
 
         text.Stagger("abc", 0.1f);
         Assert.Equal(('a', '\0'), (Glyph(text, 0, 0), Glyph(text, 1, 0)));

@@ -75,7 +75,8 @@ namespace UnityEngine
             RunCoroutines();
             Call("LateUpdate");
 
-            foreach (Object obj in doomed.ToList()) DestroyNow(obj);
+            // What OnDestroy destroys goes in the same pass.
+            for (int i = 0; i < doomed.Count; i++) DestroyNow(doomed[i]);
             doomed.Clear();
             while (pendingLoads.Count > 0)
             {
@@ -192,6 +193,7 @@ namespace UnityEngine
                 if (go.activeInHierarchy) ActivationChanged(go, false);
                 foreach (GameObject o in Hierarchy(go))
                 {
+                    foreach (Component c in o.components.Where(c => c.awoken).ToList()) Send(c, "OnDestroy");
                     o.destroyed = true;
                     objects.Remove(o);
                 }
@@ -201,9 +203,11 @@ namespace UnityEngine
             {
                 StopAll(c);
                 if (c is Behaviour b && b.enabled && b.awoken && c.gameObject.activeInHierarchy) Send(b, "OnDisable");
+                if (c.awoken) Send(c, "OnDestroy");
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
             }
+            else obj.destroyed = true;
         }
 
         internal static T Clone<T>(T original, Vector3? position, Quaternion rotation) where T : Object
