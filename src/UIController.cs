@@ -134,10 +134,10 @@ public class UIController : MonoBehaviour {
 	}
 
 	public static void DisplayMessage (string message, float duration) {
-		instance.StartCoroutine (instance.ToastIsReady (message, duration));
+		instance.StartCoroutine (instance.ShowToast (message, duration));
 	}
 
-	IEnumerator ToastIsReady (string message, float duration) {
+	IEnumerator ShowToast (string message, float duration) {
 		toastText.SetText (message);
 		// Fades in over 0.5s, then after that wait fades out over the given duration.
 		toastText.GetComponent<RawImage>().CrossFadeAlpha(1, 0.5f, true);
@@ -152,11 +152,11 @@ public class UIController : MonoBehaviour {
 	void Update () {
 		// The main level being the active scene means gameplay is running, so this menu input is
 		// skipped.
-		bool gameWin = SceneManager.GetActiveScene () == SceneManager.GetSceneByName ("MainLevel");
+		bool inLevel = SceneManager.GetActiveScene () == SceneManager.GetSceneByName ("MainLevel");
 		bool playerInputted = Input.anyKeyDown;
 		// Sensitivity and fullscreen keys are excluded so they don't also advance the menus.
-		bool canPlaySound = !Input.GetKeyDown(KeyCode.Minus) && !Input.GetKeyDown(KeyCode.Equals) && !Input.GetKeyDown(KeyCode.F);
-		if (!gameWin && !transitioning && currentUI != null && playerInputted && canPlaySound) {
+		bool menuKey = !Input.GetKeyDown(KeyCode.Minus) && !Input.GetKeyDown(KeyCode.Equals) && !Input.GetKeyDown(KeyCode.F);
+		if (!inLevel && !transitioning && currentUI != null && playerInputted && menuKey) {
 			if (currentUI == title) {
 				int level = PlayerPrefs.GetInt ("level", 0);
 				ShowUI (level, GameState.Start);
