@@ -23,11 +23,11 @@ public class LevelController : MonoBehaviour {
 	    {
             SceneManager.SetActiveScene(SceneManager.GetSceneByName("MainLevel"));
 	        // Assumes MusicBehav.instance exists whenever the level check is not bypassed.
-	        AudioSource as1 = MusicBehav.instance.GetComponent<AudioSource>();
-            if (!as1.isPlaying)
+	        AudioSource music = MusicBehav.instance.GetComponent<AudioSource>();
+            if (!music.isPlaying)
             {
                 // Unpause resumes music paused by the first death, then fades it back in.
-                as1.UnPause();
+                music.UnPause();
                 MusicBehav.instance.StartFadeIn();
             }
 	        // Level 0 is snow with footprints; any other level is war with no footprints.
