@@ -98,10 +98,9 @@ public class BitmapText : MonoBehaviour
                 }
 
                 //Convert each character to ASCIIness
-                char[] c = lines[i].ToCharArray();
                 // The character code is the glyph index, with glyphs laid out left to right and
                 // top to bottom in the font sheet.
-                int ascii = (int)c[j];
+                int ascii = lines[i][j];
                 //"Above" rows in the texturemap, starting at 0
                 int aboveRows = (ascii * charWidth) / font.width;
                 int x = (ascii * charWidth) % font.width;

@@ -14,7 +14,7 @@ public class FootstepFade : MonoBehaviour {
         // the shared asset.
         proj.material = new Material(proj.material);
 
-		mat = GetComponent<Projector>().material;
+		mat = proj.material;
 	}
 	
 	// Update is called once per frame

@@ -41,8 +41,7 @@ public class PlayerController : MonoBehaviour
         Vector3 heading = camTransform.TransformDirection(new Vector3(Input.GetAxisRaw("Horizontal"), 0, Input.GetAxisRaw("Vertical")).normalized);
         // Flattening removes the camera pitch so walking stays horizontal; the length is zero when
         // there is no input.
-        Vector3 a = Vector3.ProjectOnPlane(heading, Vector3.up).normalized;
-        return a;
+        return Vector3.ProjectOnPlane(heading, Vector3.up).normalized;
     }
 
     public Vector3 GetVelocity()
